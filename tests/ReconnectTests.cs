@@ -1,0 +1,93 @@
+using System;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+using KNmRpacaBD;
+using Xunit;
+
+namespace KNmRpacaBD.Tests {
+    // KNmRpaca after the stand-in application server was stopped and started again.
+    public class ReconnectTests : IDisposable
+    {
+        const string Address = "localhost:8092";
+        const string Inactivity = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        ServiceHost host = KNmRpacaWCF.Program.Open(Address);
+        readonly KNmRpaca rpaca = new KNmRpaca();
+
+        public ReconnectTests()
+        {
+            this.rpaca.Set_Appserver(Address, "KNmRpacaWCF");
+        }
+
+        public void Dispose()
+        {
+            this.rpaca.Dispose();
+            this.host.Close();
+        }
+
+        int Login(string user)
+        {
+            object dataOut;
+            string error;
+            return this.rpaca.ProgramLogin(new object[] { user }, out dataOut, out error);
+        }
+
+        void Restart()
+        {
+            this.host.Abort();
+            this.host = KNmRpacaWCF.Program.Open(Address);
+        }
+
+        [Fact]
+        public void RetriedCalls_LogInAgainAsTheSameUser()
+        {
+            Assert.Equal(0, Login("ana"));
+
+            Restart();
+            object dataOut;
+            string error;
+            this.rpaca.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error);
+            Assert.Equal("ana", ((object[])dataOut)[0]);
+
+            Restart();
+            int count;
+            object parameters = new object[] { 1 };
+            object ownerData = null;
+            this.rpaca.AS_GetRecords("dsp", -1, out count, 0, "", ref parameters, ref ownerData);
+            Assert.Equal("ana", ownerData);
+
+            Restart();
+            ownerData = null;
+            Assert.Same(DBNull.Value, this.rpaca.AS_ApplyUpdates("dsp", new byte[] { 1 }, -1, out count, ref ownerData));
+            Assert.Equal("ana", ownerData);
+        }
+
+        [Fact]
+        public void Generic_IsNotRetried_AndShowsTheInactivityText()
+        {
+            Assert.Equal(0, Login("ana"));
+            Restart();
+            object dataOut;
+            COMException ex = Assert.Throws<COMException>(() => this.rpaca.Generic(new object[] { 1 }, out dataOut));
+            Assert.Matches(@"^System\.[\w.]*Exception" + Inactivity + "$", ex.Message);
+        }
+
+        [Fact]
+        public void RefusedStoredLogin_StopsTheRetryWithTheServerText()
+        {
+            Assert.Equal(1, Login(""));
+            Restart();
+            object dataOut;
+            string error;
+            COMException ex = Assert.Throws<COMException>(() => this.rpaca.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+            Assert.Contains("Usuario vacio", ex.Message);
+        }
+
+        [Fact]
+        public void Dispose_AfterTheServerWentAway_DoesNotThrow()
+        {
+            Assert.Equal(0, Login("ana"));
+            this.host.Abort();
+            this.rpaca.Dispose();
+        }
+    }
+}
