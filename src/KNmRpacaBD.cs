@@ -269,7 +269,7 @@ namespace KNmRpacaBD {
             }
             catch (CommunicationException Ex) 
             {
-                throw new COMException(Ex.Message);
+                throw new COMException(Ex.GetType().FullName + this.Message);
             }
             catch (TimeoutException exTime)
             {

@@ -72,6 +72,17 @@ namespace KNmRpacaBD.Tests {
         }
 
         [Fact]
+        public void AS_Execute_IsNotRetried_AndShowsTheInactivityText()
+        {
+            Assert.Equal(0, Login("ana"));
+            Restart();
+            object parameters = null;
+            object ownerData = null;
+            COMException ex = Assert.Throws<COMException>(() => this.rpaca.AS_Execute("dsp", "DELETE FROM T", ref parameters, ref ownerData));
+            Assert.Matches(@"^System\.[\w.]*Exception" + Inactivity + "$", ex.Message);
+        }
+
+        [Fact]
         public void RefusedStoredLogin_StopsTheRetryWithTheServerText()
         {
             Assert.Equal(1, Login(""));
