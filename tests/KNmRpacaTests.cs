@@ -1,38 +1,19 @@
 using System;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
 using KNmRpacaBD;
 using Xunit;
 
 namespace KNmRpacaBD.Tests {
     // Every call of KNmRpaca against the stand-in application server on a loopback port.
-    public class KNmRpacaTests : IDisposable
+    public class KNmRpacaTests : ServerTests
     {
-        const string Address = "localhost:8091";
-        readonly ServiceHost host = KNmRpacaWCF.Program.Open(Address);
-        readonly KNmRpaca rpaca = new KNmRpaca();
-
-        public KNmRpacaTests()
+        public KNmRpacaTests() : base("localhost:8091")
         {
-            this.rpaca.Set_Appserver(Address, "KNmRpacaWCF");
-        }
-
-        public void Dispose()
-        {
-            this.rpaca.Dispose();
-            this.host.Close();
-        }
-
-        int Login(string user, out object dataOut, out string error)
-        {
-            return this.rpaca.ProgramLogin(new object[] { user }, out dataOut, out error);
         }
 
         void Login()
         {
-            object dataOut;
-            string error;
-            Assert.Equal(0, Login("ana", out dataOut, out error));
+            Assert.Equal(0, Login("ana"));
         }
 
         [Fact]

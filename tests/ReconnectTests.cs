@@ -1,34 +1,16 @@
 using System;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
 using KNmRpacaBD;
 using Xunit;
 
 namespace KNmRpacaBD.Tests {
     // KNmRpaca after the stand-in application server was stopped and started again.
-    public class ReconnectTests : IDisposable
+    public class ReconnectTests : ServerTests
     {
-        const string Address = "localhost:8092";
         const string Inactivity = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-        ServiceHost host = KNmRpacaWCF.Program.Open(Address);
-        readonly KNmRpaca rpaca = new KNmRpaca();
 
-        public ReconnectTests()
+        public ReconnectTests() : base("localhost:8092")
         {
-            this.rpaca.Set_Appserver(Address, "KNmRpacaWCF");
-        }
-
-        public void Dispose()
-        {
-            this.rpaca.Dispose();
-            this.host.Close();
-        }
-
-        int Login(string user)
-        {
-            object dataOut;
-            string error;
-            return this.rpaca.ProgramLogin(new object[] { user }, out dataOut, out error);
         }
 
         void Restart()
