@@ -99,7 +99,7 @@ namespace KNmRpacaWCF {
             return pDataIN.Length;
         }
 
-        // The AS_* calls hand OwnerData back as the session's user.
+        // The AS_* calls hand OwnerData back as the session's user; AS_GetProviderNames answers it.
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             Log("AS_ApplyUpdates", ProviderName, Delta, MaxErrors);
