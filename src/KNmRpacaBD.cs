@@ -70,11 +70,8 @@ namespace KNmRpacaBD {
             }
             catch (TimeoutException exTime)
             {
-                
-                InicializaServer();
-
-                object lodtResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (lodtResult == null) ? DBNull.Value : lodtResult;
+                // The server may already have applied the delta, so it is not sent again.
+                throw new COMException(exTime.GetType().FullName + this.Message);
             }
             catch (Exception Exc)
             {
@@ -317,6 +314,7 @@ namespace KNmRpacaBD {
 
             // Replacing the channel drops any previous session, so ProgramLogin must be called
             // again before data calls.
+            if (this.com != null) { ((IClientChannel)this.com).Abort(); }
             this.com = new ServiceWrapper<KNmRpacaBD.ServiceReference.IKNmRpacaWCF>(valueA, valueB).Channel;
 
         }
@@ -586,16 +584,8 @@ namespace KNmRpacaBD {
             }
             catch (System.TimeoutException exTime)
             {
-                InicializaServer();
-                // convierto entrada
-                object[] l_dataIn = (object[])pDataIN;
-                // convierto salida
-                object[] l_dataOut;
-                retorno = this.com.EjecutarSQL(l_dataIn, out l_dataOut, out pStError);
-                // paso valor salida
-                pDataOUT = l_dataOut;
-
-                return retorno;
+                // The server may already have run the statement, so it is not sent again.
+                throw new COMException(exTime.GetType().FullName + "  " + this.Message);
             }
            catch (Exception Ex)
             {

@@ -23,24 +23,31 @@ namespace KNmRpacaBD.Tests {
         public void RetriedCalls_LogInAgainAsTheSameUser()
         {
             Assert.Equal(0, Login("ana"));
-
-            Restart();
-            object dataOut;
-            string error;
-            this.rpaca.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error);
-            Assert.Equal("ana", ((object[])dataOut)[0]);
-
             Restart();
             int count;
             object parameters = new object[] { 1 };
             object ownerData = null;
             this.rpaca.AS_GetRecords("dsp", -1, out count, 0, "", ref parameters, ref ownerData);
             Assert.Equal("ana", ownerData);
+        }
 
+        [Fact]
+        public void Updates_AreNotSentAgain_AfterATimeout()
+        {
+            Assert.Equal(0, Login("ana"));
             Restart();
-            ownerData = null;
-            Assert.Same(DBNull.Value, this.rpaca.AS_ApplyUpdates("dsp", new byte[] { 1 }, -1, out count, ref ownerData));
-            Assert.Equal("ana", ownerData);
+            object dataOut;
+            string error;
+            COMException ex = Assert.Throws<COMException>(() => this.rpaca.EjecutarSQL(new object[] { "UPDATE T" }, out dataOut, out error));
+            Assert.Matches(@"^System\.TimeoutException\s*" + Inactivity + "$", ex.Message);
+
+            this.rpaca.Set_Appserver(Address, "KNmRpacaWCF");
+            Assert.Equal(0, Login("ana"));
+            Restart();
+            int count;
+            object ownerData = null;
+            ex = Assert.Throws<COMException>(() => this.rpaca.AS_ApplyUpdates("dsp", new byte[] { 1 }, -1, out count, ref ownerData));
+            Assert.Matches(@"^System\.TimeoutException\s*" + Inactivity + "$", ex.Message);
         }
 
         [Fact]
@@ -69,9 +76,10 @@ namespace KNmRpacaBD.Tests {
         {
             Assert.Equal(1, Login(""));
             Restart();
-            object dataOut;
-            string error;
-            COMException ex = Assert.Throws<COMException>(() => this.rpaca.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+            int count;
+            object parameters = new object[] { 1 };
+            object ownerData = null;
+            COMException ex = Assert.Throws<COMException>(() => this.rpaca.AS_GetRecords("dsp", -1, out count, 0, "", ref parameters, ref ownerData));
             Assert.Contains("Usuario vacio", ex.Message);
         }
 
