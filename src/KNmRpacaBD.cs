@@ -7,7 +7,7 @@ namespace KNmRpacaBD {
     [ComVisible(true)]
     [Guid("EBC79459-4B2F-40AE-B356-3E5132A21851")]
     public interface IKNmRpaca {
-        void Set_Appserver(String valueA, String valueB);
+        void Set_Appserver(String serverAddress, String serviceName);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -38,8 +38,8 @@ namespace KNmRpacaBD {
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_serverAddress;
+        string g_serviceName;
 
         #region IAppServer
 
@@ -289,7 +289,7 @@ namespace KNmRpacaBD {
             // The contract requires a session, so a new channel is a new session with no login.
             // Replaying ProgramLogin with the stored input is what lets the retried call run as
             // the same user.
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_serverAddress, this.g_serviceName);
             
             // A login result of 1 stops the reconnect with the server's error text. ProgramLogin
             // returns 0 on its own communication or timeout errors, so those do not throw here.
@@ -304,18 +304,18 @@ namespace KNmRpacaBD {
         {
         }
 
-        public void Set_Appserver(String valueA, String valueB)
+        public void Set_Appserver(String serverAddress, String serviceName)
         {
 
             // These values are kept so InicializaServer can rebuild the same channel after a
             // failure.
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_serverAddress = serverAddress;
+            this.g_serviceName = serviceName;
 
             // Replacing the channel drops any previous session, so ProgramLogin must be called
             // again before data calls.
             if (this.com != null) { ((IClientChannel)this.com).Abort(); }
-            this.com = new ServiceWrapper<KNmRpacaBD.ServiceReference.IKNmRpacaWCF>(valueA, valueB).Channel;
+            this.com = new ServiceWrapper<KNmRpacaBD.ServiceReference.IKNmRpacaWCF>(serverAddress, serviceName).Channel;
 
         }
 
