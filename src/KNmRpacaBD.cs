@@ -58,7 +58,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 // Only one retry is made. An exception from this second call is raised inside a
@@ -111,7 +111,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 InicializaServer();
@@ -119,7 +119,7 @@ namespace KNmRpacaBD {
                 Params = "";
                 return lodtResult;
             }
-            catch (TimeoutException exTime)
+            catch (TimeoutException)
             {
                 
                 InicializaServer();
@@ -158,7 +158,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 InicializaServer();
@@ -184,7 +184,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 InicializaServer();
@@ -210,7 +210,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 InicializaServer();
@@ -236,7 +236,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex) 
+            catch (CommunicationException) 
             {
                 
                 InicializaServer();
@@ -567,7 +567,7 @@ namespace KNmRpacaBD {
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException Ex)  
+            catch (CommunicationException)  
             {
                 
                 InicializaServer();
