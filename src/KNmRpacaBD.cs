@@ -281,7 +281,7 @@ namespace KNmRpacaBD {
         #endregion
 
         /// <summary>
-        /// Despues de establecer las propiedades FACTORY, iniciliza la comunicació
+        /// Despues de establecer las propiedades FACTORY, inicializa la comunicación
         /// </summary>
         private void InicializaServer()
         {
