@@ -345,9 +345,9 @@ namespace KNmRpacaBD {
                 // The raw input is stored before the cast so InicializaServer can replay the exact
                 // login. It is stored even if the cast or the call then fails.
                 g_data_in = p_data_in;
-                object[] l_InputOutput = (object[])p_data_in;
+                object[] l_dataIn = (object[])p_data_in;
                 object[] l_outputData;
-                int retValue = this.com.ProgramLogin(l_InputOutput, out l_outputData, out p_txtError);
+                int retValue = this.com.ProgramLogin(l_dataIn, out l_outputData, out p_txtError);
                 p_data_out = l_outputData;
                 return retValue;
             }
@@ -501,8 +501,7 @@ namespace KNmRpacaBD {
             {
                 object[] l_dataIn = (object[])pDataIN;
 
-                int retValue = this.com.GenerarRMT(l_dataIn);
-                return retValue;
+                return this.com.GenerarRMT(l_dataIn);
             }
             catch (FaultException ex)
             {
